@@ -407,10 +407,7 @@ namespace TomAndJerryGame
             }
             if (listOfSteppigStops.Count > 0)
             {
-                // The upper bound of Next is exclusive, so the last free neighbour in the list is
-                // never picked unless it is the only one: with 3 stops only indices 0 and 1 can
-                // come up.
-                var stopIndex = r.Next(0, listOfSteppigStops.Count - 1);
+                var stopIndex = r.Next(0, listOfSteppigStops.Count);
                 var step = listOfSteppigStops[stopIndex];
                 var da = new ThicknessAnimation()
                          {

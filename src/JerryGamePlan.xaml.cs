@@ -682,14 +682,13 @@ namespace TomAndJerryGame
                         isSurrounded = true;
                         break;
                     }
-                    // A mouse with no landing point behind it blocks that direction, and the loop
-                    // moves on to the next path.
+                    // A mouse with no landing point behind it, or with any piece on that point,
+                    // blocks that direction, and the loop moves on to the next path.
                     if (path.Second!=null)
                     {
                         if (_currentPositions[path.Second.Value] != null)
                         {
-                            if (_currentPositions[path.Second.Value].Contains("jerry"))
-                                continue;
+                            continue;
                         }
                         isSurrounded = true;
                         break;

@@ -370,10 +370,10 @@ namespace TomAndJerryGame
         {
             for (int i = 1; i < 4; i++)
             {
-                // A path leads out when its neighbour holds no jerry, or when a jerry there has a
-                // point behind it that holds no jerry.
+                // A path leads out when its neighbour holds no jerry, or when a jerry there has an
+                // empty point behind it.
                 var paths = Map.Items[GetCurrentPosition("tom" + i)];
-                if (!paths.Any(path => !IsJerry(path.First) || (path.Second != null && !IsJerry(path.Second.Value))))
+                if (!paths.Any(path => !IsJerry(path.First) || (path.Second != null && _currentPositions[path.Second.Value] == null)))
                     return true;
             }
             return false;

@@ -80,7 +80,7 @@ namespace TomAndJerryGame
                                     {22, null},
                                     {23,null }
                                 };
-            _timer.Elapsed += OnJerryComplted;
+            _timer.Elapsed += OnJerryCompleted;
             _timer.Interval = 2000;
             _timer.Enabled = false;
         }
@@ -307,11 +307,11 @@ namespace TomAndJerryGame
         }
 
         /// <summary>
-        /// Executes after Jerry's turn has been compleyed
+        /// Executes after Jerry's turn has been completed
         /// </summary>
         /// <param name="sender">Event sender</param>
         /// <param name="e">Event Arguments</param>
-        private void OnJerryComplted(object sender, ElapsedEventArgs e)
+        private void OnJerryCompleted(object sender, ElapsedEventArgs e)
         {
             // The timer fires on a thread-pool thread, so it is stopped first to keep it to a
             // single Tom move per Jerry move.
@@ -323,7 +323,7 @@ namespace TomAndJerryGame
                 this.Dispatcher.BeginInvoke(new Action(() =>
                                                            {
                                                                //Check Jerry Wins
-                                                               if (IsAnyTomSouurounded())
+                                                               if (IsAnyTomSurrounded())
                                                                {
                                                                    MessageBox.Show("Jerry wins the match!", "You Win!",
                                                                                    MessageBoxButton.OK,
@@ -663,7 +663,7 @@ namespace TomAndJerryGame
         /// Check if tom could moe by any direction
         /// </summary>
         /// <returns></returns>
-        private bool IsAnyTomSouurounded()
+        private bool IsAnyTomSurrounded()
         {
             for (int i = 1; i < 4; i++)
             {

@@ -99,7 +99,7 @@ namespace TomAndJerryGame
                 _jerrysTurn = value;
                 // The setter can be called from the timer thread, so the image is changed through
                 // the Dispatcher.
-                this.Dispatcher.BeginInvoke(new Action(() => { currentPalyerImage.Source = _jerrysTurn ? new BitmapImage(new Uri("pack://application:,,,/Images/jerry.jpg")) : new BitmapImage(new Uri("pack://application:,,,/Images/tom.jpg")); }));
+                this.Dispatcher.BeginInvoke(new Action(() => { currentPlayerImage.Source = _jerrysTurn ? new BitmapImage(new Uri("pack://application:,,,/Images/jerry.jpg")) : new BitmapImage(new Uri("pack://application:,,,/Images/tom.jpg")); }));
             }
         }
 

@@ -71,7 +71,7 @@ namespace TomAndJerryGame
             set
             {
                 _tomsTurn = value;
-                this.Dispatcher.BeginInvoke(new Action(() => { currentPalyerImage.Source = _tomsTurn ? new BitmapImage(new Uri("pack://application:,,,/Images/tom.jpg")) : new BitmapImage(new Uri("pack://application:,,,/Images/jerry.jpg")); }));
+                this.Dispatcher.BeginInvoke(new Action(() => { currentPlayerImage.Source = _tomsTurn ? new BitmapImage(new Uri("pack://application:,,,/Images/tom.jpg")) : new BitmapImage(new Uri("pack://application:,,,/Images/jerry.jpg")); }));
             }
         }
 

@@ -225,23 +225,23 @@ namespace TomAndJerryGame
                 if (currentButton != null)
                 {
                     _currentJerry = currentButton.Name;
-                    int sCurrentNode = -1;
+                    int currentNode = -1;
                     foreach (var position in _currentPositions)
                     {
                         if (position.Value == currentButton.Name)
                         {
-                            sCurrentNode = position.Key;
+                            currentNode = position.Key;
                             break;
                         }
                     }
                     // Map.Items maps a node to its paths: First is the adjacent node and Second,
                     // when set, is the point beyond it along the same line.
-                    var paths = Map.Items[sCurrentNode];
+                    var paths = Map.Items[currentNode];
 
                     foreach (var path in paths)
                     {
-                        var buttNmae1 = "button" + path.First;
-                        var button = FindControls.FindChild<Button>(this, buttNmae1);
+                        var buttonName = "button" + path.First;
+                        var button = FindControls.FindChild<Button>(this, buttonName);
                         if (button != null)
                         {
                             button.Background = new SolidColorBrush(Colors.LightGreen);
@@ -274,8 +274,8 @@ namespace TomAndJerryGame
                          };
                 // The mouse is located by name through FindControls, so _currentJerry must hold a
                 // name that was registered in CreateJerry.
-                var scurrentJerryButton = FindControls.FindChild<Button>(this, _currentJerry);
-                da.From = scurrentJerryButton.Margin;
+                var currentJerryButton = FindControls.FindChild<Button>(this, _currentJerry);
+                da.From = currentJerryButton.Margin;
                 var currentNodeMargin = node.Margin;
                 da.To = new Thickness(currentNodeMargin.Left - 5, currentNodeMargin.Top - 5, 0, 0);
 
@@ -290,7 +290,7 @@ namespace TomAndJerryGame
 
                 // The board dictionary is updated as soon as the animation starts rather than when
                 // it finishes, so the cats' logic already sees the new position.
-                _currentPositions[GetCurrentPosition(scurrentJerryButton.Name)] = null;
+                _currentPositions[GetCurrentPosition(currentJerryButton.Name)] = null;
                 _currentPositions[Convert.ToInt32(node.Tag)] = _currentJerry;
                 // Tom's reply runs after 2000 ms, which lets the mouse's 0.5 s animation finish
                 // before the cat moves.
@@ -397,18 +397,18 @@ namespace TomAndJerryGame
             var buttonName = "tom" + index;
             var currentPosition = this.GetCurrentPosition(buttonName);
             var paths = Map.Items[currentPosition];
-            var listOfSteppigStops = new List<int>();
+            var listOfSteppingStops = new List<int>();
             foreach (var path in paths)
             {
                 if (_currentPositions[path.First] == null)
                 {
-                    listOfSteppigStops.Add(path.First);
+                    listOfSteppingStops.Add(path.First);
                 }
             }
-            if (listOfSteppigStops.Count > 0)
+            if (listOfSteppingStops.Count > 0)
             {
-                var stopIndex = r.Next(0, listOfSteppigStops.Count);
-                var step = listOfSteppigStops[stopIndex];
+                var stopIndex = r.Next(0, listOfSteppingStops.Count);
+                var step = listOfSteppingStops[stopIndex];
                 var da = new ThicknessAnimation()
                          {
                              Duration = TimeSpan.FromSeconds(0.5),
@@ -416,8 +416,8 @@ namespace TomAndJerryGame
                          };
                 var tom = FindControls.FindChild<Button>(this, buttonName);
                 da.From = tom.Margin;
-                var currenttomMargin = FindControls.FindChild<Button>(this, "button" + step).Margin;
-                da.To = new Thickness(currenttomMargin.Left - 5, currenttomMargin.Top - 5, 0, 0);
+                var nodeMargin = FindControls.FindChild<Button>(this, "button" + step).Margin;
+                da.To = new Thickness(nodeMargin.Left - 5, nodeMargin.Top - 5, 0, 0);
 
                 Storyboard.SetTargetName(da, buttonName);
                 Storyboard.SetTargetProperty(da, new PropertyPath(FrameworkElement.MarginProperty));
@@ -444,8 +444,8 @@ namespace TomAndJerryGame
             // in Map order, so the first match wins and tom1 is favoured.
             for (int i = 1; i < 4; i++)
             {
-                var sbuttonvame = "tom" + i;
-                var currentPosition = this.GetCurrentPosition(sbuttonvame);
+                var buttonName = "tom" + i;
+                var currentPosition = this.GetCurrentPosition(buttonName);
                 var paths = Map.Items[currentPosition];
                 foreach (var path in paths)
                 {
@@ -454,15 +454,15 @@ namespace TomAndJerryGame
                         // For each empty neighbour, this counts the mice beside it that could then
                         // be jumped: the mouse sits on First and the landing point Second is
                         // empty.
-                        var paths2 = Map.Items[path.First];
+                        var nextPaths = Map.Items[path.First];
                         var jerryNearTom = 0;
-                        foreach (var p2Path in paths2)
+                        foreach (var nextPath in nextPaths)
                         {
-                            if (_currentPositions[p2Path.First] != null && _currentPositions[p2Path.First].Contains("jerry"))
+                            if (_currentPositions[nextPath.First] != null && _currentPositions[nextPath.First].Contains("jerry"))
                             {
-                                if (p2Path.Second!=null)
+                                if (nextPath.Second!=null)
                                 {
-                                    if (_currentPositions[p2Path.Second.Value] == null)
+                                    if (_currentPositions[nextPath.Second.Value] == null)
                                         jerryNearTom++;
                                 }
                             }
@@ -476,13 +476,13 @@ namespace TomAndJerryGame
                                          Duration = TimeSpan.FromSeconds(0.5),
                                          FillBehavior = FillBehavior.HoldEnd
                                      };
-                            var tom = FindControls.FindChild<Button>(this, sbuttonvame);
+                            var tom = FindControls.FindChild<Button>(this, buttonName);
                             da.From = tom.Margin;
-                            var currenttomMargin =
+                            var nodeMargin =
                                 FindControls.FindChild<Button>(this, "button" + path.First).Margin;
-                            da.To = new Thickness(currenttomMargin.Left - 5, currenttomMargin.Top - 5, 0, 0);
+                            da.To = new Thickness(nodeMargin.Left - 5, nodeMargin.Top - 5, 0, 0);
 
-                            Storyboard.SetTargetName(da, sbuttonvame);
+                            Storyboard.SetTargetName(da, buttonName);
                             Storyboard.SetTargetProperty(da, new PropertyPath(FrameworkElement.MarginProperty));
 
                             Storyboard storyboard = new Storyboard();
@@ -491,7 +491,7 @@ namespace TomAndJerryGame
                             // The board entry is cleared with the position found before the move,
                             // so the cat is never listed on two points.
                             _currentPositions[currentPosition] = null;
-                            _currentPositions[path.First] = sbuttonvame;
+                            _currentPositions[path.First] = buttonName;
                             return true;
                         }
                     }
@@ -507,22 +507,22 @@ namespace TomAndJerryGame
         {
             for (int i = 1; i < 4; i++)
             {
-                var sbuttonvame = "tom" + i;
-                var currentPosition = this.GetCurrentPosition(sbuttonvame);
+                var buttonName = "tom" + i;
+                var currentPosition = this.GetCurrentPosition(buttonName);
                 var paths = Map.Items[currentPosition];
                 foreach (var path in paths)
                 {
                     if (_currentPositions[path.First] == null)
                     {
-                        var paths2 = Map.Items[path.First];
+                        var nextPaths = Map.Items[path.First];
                         var jerryNearTom = 0;
-                        foreach (var p2Path in paths2)
+                        foreach (var nextPath in nextPaths)
                         {
-                            if (_currentPositions[p2Path.First] != null && _currentPositions[p2Path.First].Contains("jerry"))
+                            if (_currentPositions[nextPath.First] != null && _currentPositions[nextPath.First].Contains("jerry"))
                             {
-                                if (p2Path.Second!=null)
+                                if (nextPath.Second!=null)
                                 {
-                                    if (_currentPositions[p2Path.Second.Value] == null)
+                                    if (_currentPositions[nextPath.Second.Value] == null)
                                         jerryNearTom++;
                                 }
                             }
@@ -536,20 +536,20 @@ namespace TomAndJerryGame
                                          Duration = TimeSpan.FromSeconds(0.5),
                                          FillBehavior = FillBehavior.HoldEnd
                                      };
-                            var tom = FindControls.FindChild<Button>(this, sbuttonvame);
+                            var tom = FindControls.FindChild<Button>(this, buttonName);
                             da.From = tom.Margin;
-                            var currenttomMargin =
+                            var nodeMargin =
                                 FindControls.FindChild<Button>(this, "button" + path.First).Margin;
-                            da.To = new Thickness(currenttomMargin.Left - 5, currenttomMargin.Top - 5, 0, 0);
+                            da.To = new Thickness(nodeMargin.Left - 5, nodeMargin.Top - 5, 0, 0);
 
-                            Storyboard.SetTargetName(da, sbuttonvame);
+                            Storyboard.SetTargetName(da, buttonName);
                             Storyboard.SetTargetProperty(da, new PropertyPath(FrameworkElement.MarginProperty));
 
                             Storyboard storyboard = new Storyboard();
                             storyboard.Children.Add(da);
                             storyboard.Begin(this);
                             _currentPositions[currentPosition] = null;
-                            _currentPositions[path.First] = sbuttonvame;
+                            _currentPositions[path.First] = buttonName;
                             return true;
                         }
                     }
@@ -566,8 +566,8 @@ namespace TomAndJerryGame
         {
             for (int i = 1; i < 4; i++)
             {
-                var sbuttonvame = "tom" + i;
-                var currentPosition = this.GetCurrentPosition(sbuttonvame);
+                var buttonName = "tom" + i;
+                var currentPosition = this.GetCurrentPosition(buttonName);
                 var paths = Map.Items[currentPosition];
                 foreach (var path in paths)
                 {
@@ -584,13 +584,13 @@ namespace TomAndJerryGame
                                              Duration = TimeSpan.FromSeconds(0.5),
                                              FillBehavior = FillBehavior.HoldEnd
                                          };
-                                var tom = FindControls.FindChild<Button>(this, sbuttonvame);
+                                var tom = FindControls.FindChild<Button>(this, buttonName);
                                 da.From = tom.Margin;
-                                var currenttomMargin =
+                                var nodeMargin =
                                     FindControls.FindChild<Button>(this, "button" + path.Second.Value).Margin;
-                                da.To = new Thickness(currenttomMargin.Left - 5, currenttomMargin.Top - 5, 0, 0);
+                                da.To = new Thickness(nodeMargin.Left - 5, nodeMargin.Top - 5, 0, 0);
 
-                                Storyboard.SetTargetName(da, sbuttonvame);
+                                Storyboard.SetTargetName(da, buttonName);
                                 Storyboard.SetTargetProperty(da, new PropertyPath(FrameworkElement.MarginProperty));
 
                                 Storyboard storyboard = new Storyboard();
@@ -603,16 +603,16 @@ namespace TomAndJerryGame
                                          Duration = TimeSpan.FromSeconds(1),
                                          FillBehavior = FillBehavior.HoldEnd
                                      };
-                                var sCurrentJerry = _currentPositions[path.First];
-                                var uJerry = FindControls.FindChild<Button>(this, sCurrentJerry);
-                                da.From = uJerry.Margin;
-                                var jerryMargin = uJerry.Margin;
+                                var killedJerry = _currentPositions[path.First];
+                                var killedJerryButton = FindControls.FindChild<Button>(this, killedJerry);
+                                da.From = killedJerryButton.Margin;
+                                var jerryMargin = killedJerryButton.Margin;
                                 // The captured mouse is slid down by the canvas height to move it
                                 // out of view; its button stays on the canvas and only its board
                                 // entry is cleared.
                                 da.To = new Thickness(jerryMargin.Left, jerryMargin.Top + this.mainCanvas.ActualHeight, 0, 0);
 
-                                Storyboard.SetTargetName(da, sCurrentJerry);
+                                Storyboard.SetTargetName(da, killedJerry);
                                 Storyboard.SetTargetProperty(da, new PropertyPath(FrameworkElement.MarginProperty));
 
                                 storyboard = new Storyboard();
@@ -624,8 +624,8 @@ namespace TomAndJerryGame
                                 _currentPositions[path.First] = null;
                                 // The cat's old point is looked up by name before the landing
                                 // point is assigned, so that lookup still finds the old point.
-                                _currentPositions[GetCurrentPosition(sbuttonvame)] = null;
-                                _currentPositions[path.Second.Value] = sbuttonvame;
+                                _currentPositions[GetCurrentPosition(buttonName)] = null;
+                                _currentPositions[path.Second.Value] = buttonName;
                                 return true;
                             }
                         }
@@ -645,16 +645,16 @@ namespace TomAndJerryGame
         {
             // -1 means the name is not on the board; Map.Items[-1] would then fail, so callers
             // rely on every cat always being placed.
-            var cuttentPosition = -1;
+            var currentPosition = -1;
             foreach (var nodePosition in _currentPositions)
             {
                 if (nodePosition.Value == buttonName)
                 {
-                    cuttentPosition = nodePosition.Key;
+                    currentPosition = nodePosition.Key;
                     break;
                 }
             }
-            return cuttentPosition;
+            return currentPosition;
         }
         #endregion
 

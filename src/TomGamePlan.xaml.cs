@@ -222,9 +222,9 @@ namespace TomAndJerryGame
                 if (jumpedPath != null)
                 {
                     //Simulate Jerry Death
-                    var sCurrentJerry = _currentPositions[jumpedPath.First];
-                    var jerryMargin = FindControls.FindChild<Button>(this, sCurrentJerry).Margin;
-                    MovePlayer(sCurrentJerry, new Thickness(jerryMargin.Left, jerryMargin.Top + this.mainCanvas.ActualHeight, 0, 0), 1);
+                    var killedJerry = _currentPositions[jumpedPath.First];
+                    var jerryMargin = FindControls.FindChild<Button>(this, killedJerry).Margin;
+                    MovePlayer(killedJerry, new Thickness(jerryMargin.Left, jerryMargin.Top + this.mainCanvas.ActualHeight, 0, 0), 1);
                     this.NumberOfJerryDead++;
                     _currentPositions[jumpedPath.First] = null;
                 }

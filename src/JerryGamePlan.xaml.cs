@@ -667,19 +667,17 @@ namespace TomAndJerryGame
         {
             for (int i = 1; i < 4; i++)
             {
-                //Surrounded Variable
                 var buttonName = "tom" + i;
                 var currentPosition = this.GetCurrentPosition(buttonName);
                 var paths = Map.Items[currentPosition];
-                bool isSurrounded = false;
+                bool hasWayOut = false;
                 foreach (var path in paths)
                 {
                     // A path leads out for this cat when the neighbouring point holds no mouse, or
-                    // when a mouse there has an empty landing point behind it. isSurrounded is set
-                    // true when such a path is found, so the name has the opposite meaning.
+                    // when a mouse there has an empty landing point behind it.
                     if (_currentPositions[path.First] == null || !_currentPositions[path.First].Contains("jerry"))
                     {
-                        isSurrounded = true;
+                        hasWayOut = true;
                         break;
                     }
                     // A mouse with no landing point behind it, or with any piece on that point,
@@ -690,14 +688,14 @@ namespace TomAndJerryGame
                         {
                             continue;
                         }
-                        isSurrounded = true;
+                        hasWayOut = true;
                         break;
                     }
                 }
 
                 // A cat with no path out makes the check return true, which the caller treats as a
                 // Jerry win; one trapped cat is enough.
-                if (!isSurrounded)
+                if (!hasWayOut)
                     return true;
             }
 

@@ -259,10 +259,8 @@ namespace TomAndJerryGame
         private void NodeClick(object sender, RoutedEventArgs e)
         {
             var node = sender as Button;
-            // Only nodes painted LightGreen by JerryButtonClick are accepted; "#FF90EE90" is the
-            // string form of Colors.LightGreen, and a different highlight colour would make every
-            // node click do nothing.
-            if (node != null && node.Background.ToString() == "#FF90EE90")//Light Green
+            // Only nodes painted LightGreen by JerryButtonClick are accepted.
+            if (node != null && node.Background.ToString() == Colors.LightGreen.ToString())
             {
                 // The turn is handed to Tom at once, so further clicks on mice are ignored until
                 // the timer handler sets it back.

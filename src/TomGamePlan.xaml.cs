@@ -210,7 +210,7 @@ namespace TomAndJerryGame
         private void NodeClick(object sender, RoutedEventArgs e)
         {
             var node = sender as Button;
-            if (node != null && node.Background.ToString() == "#FF90EE90")//Light Green
+            if (node != null && node.Background.ToString() == Colors.LightGreen.ToString())
             {
                 this.TomsTurn = false;
                 var currentPosition = GetCurrentPosition(_currentTom);

@@ -130,7 +130,7 @@ namespace TomAndJerryGame
         }
 
         /// <summary>
-        /// Returns buttion's margin
+        /// Returns button's margin
         /// </summary>
         /// <param name="buttonNumber"></param>
         /// <returns></returns>

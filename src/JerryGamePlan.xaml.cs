@@ -47,7 +47,7 @@ namespace TomAndJerryGame
         private bool _jerrysTurn = true;
 
         /// <summary>
-        /// Timer for triggering Tom's Turn
+        /// Timer for tiggering Tom's Turn
         /// </summary>
         private Timer _timer = new Timer(2000);
 
@@ -88,7 +88,7 @@ namespace TomAndJerryGame
         #region Properties
 
         /// <summary>
-        /// Gets or sets whether it's jerry's
+        /// Gets or sets whether it's whether its jerry's
         /// or tom's turn
         /// </summary>
         public bool JerrysTurn
@@ -163,7 +163,7 @@ namespace TomAndJerryGame
         }
 
         /// <summary>
-        /// Returns button's margin
+        /// Returns buttionn's margin
         /// </summary>
         /// <param name="buttonNumber"></param>
         /// <returns></returns>
@@ -252,7 +252,7 @@ namespace TomAndJerryGame
         }
 
         /// <summary>
-        /// Executes after jerry selects a node
+        /// Execites after jerry selects a node
         /// </summary>
         /// <param name="sender">Event sender</param>
         /// <param name="e">Event Arguments</param>
@@ -367,7 +367,7 @@ namespace TomAndJerryGame
         }
 
         /// <summary>
-        /// Moves a randomly chosen tom to a free neighbour
+        /// Compare toms positions randomly
         /// </summary>
         /// <param name="alreadyTriedIndex">if list contains every tom game over</param>
         private bool RandomlyMoveTom(List<int> alreadyTriedIndex)
@@ -658,7 +658,7 @@ namespace TomAndJerryGame
 
         #region Game Over
         /// <summary>
-        /// Check if any tom could not move in any direction
+        /// Check if tom could moe by any direction
         /// </summary>
         /// <returns></returns>
         private bool IsAnyTomSurrounded()
